@@ -9,10 +9,21 @@ namespace VMCommonUtils
 		public float x;
 		public float y;
 		public float z;
+
+		public float3()
+		{
+		}
+
+		public float3(float x, float y, float z)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+		}
 	}
 
 	public class tridata {
-		public int[] v;
+		public int[] v = new int[3];
 		
 		private float3 cross(float3 m, float3 n)
 		{

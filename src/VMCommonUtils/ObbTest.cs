@@ -14,6 +14,16 @@ namespace VMCommonUtils
             public readonly Vector3D Y;
             public readonly Vector3D Z;
 
+            public ListingS(Point3D min, Point3D max, Point3D rotation)
+            {
+                Vector3D[] corners = SetToPoints(VMCommonUtilsFunctions.VertexFromBBox(min, max, rotation));
+                Points = corners;
+                // Corners 4, 3 and 1 are the X, Y and Z neighbours of corner 0.
+                X = corners[4] - corners[0];
+                Y = corners[3] - corners[0];
+                Z = corners[1] - corners[0];
+            }
+
             /// <summary>
             /// Copies exactly the first eight corners; a shorter array throws.
             /// </summary>

@@ -330,7 +330,7 @@ namespace VMCommonUtils
         {
             // All six normals point into the box: the three planes through Min face +X, +Y and +Z,
             // and the three through Max face the negative axes. A point on the normal side of all
-            // six lies strictly inside the box.
+            // six lies inside the box or on its surface.
             List<VMModelContainer.VMPlane> planes = new List<VMModelContainer.VMPlane>();
             VMModelContainer.VMPlane plane_xy = new VMModelContainer.VMPlane();
             plane_xy.Origin = Min;
@@ -740,7 +740,7 @@ namespace VMCommonUtils
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double DegreeToRadian(double angle)
         {
-            return angle * 3.14 / 180.0;
+            return angle * System.Math.PI / 180.0;
         }
 
         #endregion
@@ -1091,8 +1091,8 @@ namespace VMCommonUtils
         {
             Point3D origin = plane.Origin;
             Vector3D vec = pos - origin;
-            // val is the signed distance along NormalVec. Only a strictly positive value counts as
-            // the normal side, so a point exactly on the plane is treated as outside.
+            // val is the signed distance along NormalVec. A positive value is the normal side, and
+            // a point exactly on the plane counts as on it too.
             double val = Vector3D.DotProduct(plane.NormalVec, vec);
 
             if (val > 0)
@@ -1100,7 +1100,7 @@ namespace VMCommonUtils
                 return true;
             }
 
-            if (val < 1)
+            if (val < 0)
             {
                 return false;
             }

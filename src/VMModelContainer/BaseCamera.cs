@@ -32,11 +32,13 @@ namespace VMModelContainer
         public string TransformationForPdf { get => transformationForPdf; set => transformationForPdf = value; }
 
         /// <summary>
-        /// This constructor ignores its arguments, so position, target and up vector keep their
-        /// defaults until set through the properties.
+        /// Sets position, target and up vector; the other members keep their defaults.
         /// </summary>
         public BaseCamera(Point3D camPos, Point3D tarPoint, Vector3D camUpVec)
         {
+            cameraPosition = camPos;
+            targetPoint = tarPoint;
+            upVector = camUpVec;
         }
         /// <summary>
         /// Fields start at defaults: null strings, zero vectors and points, false flags.

@@ -22,6 +22,16 @@ namespace VMModelContainer
         public VMPartBase.MeshMode primitiveType;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public VMFace()
+        {
+            vertices = new List<Point3D>();
+            uvList = new List<VMUVPoint>();
+            indices = new List<int>();
+            normalIndices = new List<int>();
+            normals = new List<Point3D>();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void CloneFaceCommonProperties(VMFace source, ref VMFace target)
         {
             target.materialIndex = source.materialIndex;
@@ -126,7 +136,7 @@ namespace VMModelContainer
                 face.indices.Add(triangle.v[2]);
             }
 
-            // When the Normals setting is off, normals and normalIndices stay null on the new
+            // When the Normals setting is off, normals and normalIndices stay empty on the new
             // face.
             if (ProductSettings.CommonSettings.getSettings.Normals)
             {

@@ -145,6 +145,11 @@ namespace VMModelContainer {
 		double _Radius;
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Sphere3D() {}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Sphere3D(Point3D center, double radius) {
+			_Center = center;
+			_Radius = radius;
+		}
 		public Point3D Center {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return _Center; }
@@ -166,6 +171,11 @@ namespace VMModelContainer {
 		Point3D _Rotation;
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public BoundingBox() {}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public BoundingBox(Point3D min, Point3D max) {
+			_Min = min;
+			_Max = max;
+		}
 		public Point3D Max {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return _Max; }

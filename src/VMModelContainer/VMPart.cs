@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media.Media3D;
 using System.Runtime.CompilerServices;
-using NWOBJWPFUserInterface;
 namespace VMModelContainer
 {
     public partial class VMPart : VMPartBase
@@ -35,6 +34,14 @@ namespace VMModelContainer
         public bool IsPartOptimized { [MethodImpl(MethodImplOptions.NoInlining)] get { return partOptimized; } [MethodImpl(MethodImplOptions.NoInlining)] set { partOptimized = value; } }
 
         private int surfaceFaceCounter;
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public VMPart(string partName)
+        {
+            this.partName = partName;
+            faceList = new List<VMFace>();
+            faceMaterialList = new List<VMMaterial>();
+            materialIndicesForPDF = new List<Int32>();
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddFace(VMFace m, bool batchFlag = false)
         {
@@ -102,15 +109,11 @@ namespace VMModelContainer
             }
             else
             {
-                // In plain mode IsSameMaterial reflects only whether the newest face matches the
-                // first face, not all faces added so far.
+                // In plain mode IsSameMaterial is set by the first face and cleared for good by
+                // the first later face whose material differs from it.
                 if (faceList.Count > 0)
                 {
-                    if (faceList[0].faceMaterial.Equals(m.faceMaterial))
-                    {
-                        IsSameMaterial = true;
-                    }
-                    else
+                    if (!faceList[0].faceMaterial.Equals(m.faceMaterial))
                     {
                         IsSameMaterial = false;
                     }
@@ -153,7 +156,7 @@ namespace VMModelContainer
                             faceList.vertices[j] = faceList.Transformation.Transform(vertice);
                         }
                         faceList.Transformation = Matrix3D.Identity;
-                        batchedPartsDict[faceList.faceMaterial].AddFace(faceList);
+                        batchedPartsDict[faceList.faceMaterial].AddFace(faceList, true);
                         batchedPartsDict[faceList.faceMaterial].surfaceFaceCounter++;
                         // A batch is closed once its merged face reaches 50000 vertices; the next
                         // face of that material then opens a new batch. One face can overshoot the
