@@ -676,14 +676,14 @@ namespace VMCommonUtils
 
             }
             writer.WriteLine(@"l 8 7");
-            writer.WriteLine(@"l 7 8");
+            writer.WriteLine(@"l 5 6");
             writer.WriteLine(@"l 1 4");
             writer.WriteLine(@"l 1 2");
             writer.WriteLine(@"l 2 8");
-            writer.WriteLine(@"l 2 7");
+            writer.WriteLine(@"l 6 7");
             writer.WriteLine(@"l 5 8");
-            writer.WriteLine(@"l 7 2");
-            writer.WriteLine(@"l 3 6");
+            writer.WriteLine(@"l 3 7");
+            writer.WriteLine(@"l 4 6");
             writer.WriteLine(@"l 4 3");
             writer.WriteLine(@"l 1 5");
             writer.WriteLine(@"l 3 2");

@@ -111,7 +111,7 @@ namespace VMModelContainer {
 					emissive = ((m.EmissiveColor.R == EmissiveColor.R) && (m.EmissiveColor.G == EmissiveColor.G) && (m.EmissiveColor.B == EmissiveColor.B) && (m.EmissiveColor.A == EmissiveColor.A));
 				}
 			}
-			if (ambient && diffuse && emissive) {
+			if (m != null && ambient && diffuse && emissive) {
 				return true;
 			}
 			else {

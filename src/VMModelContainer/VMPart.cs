@@ -100,6 +100,10 @@ namespace VMModelContainer
                 }
                 else
                 {
+                    if (m.faceMaterial.TexturePath != "")
+                    {
+                        HaveTexture = true;
+                    }
                     faceList.Add(m);
                 }
                 if (faceList.Count > 1)
@@ -126,6 +130,10 @@ namespace VMModelContainer
                 else
                 {
                     IsSameMaterial = true;
+                    if (m.faceMaterial.TexturePath != "")
+                    {
+                        HaveTexture = true;
+                    }
                     faceList.Add(m);
                 }
             }
