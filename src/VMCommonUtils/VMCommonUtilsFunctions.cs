@@ -332,42 +332,36 @@ namespace VMCommonUtils
             // and the three through Max face the negative axes. A point on the normal side of all
             // six lies inside the box or on its surface.
             List<VMModelContainer.VMPlane> planes = new List<VMModelContainer.VMPlane>();
-            VMModelContainer.VMPlane plane_xy = new VMModelContainer.VMPlane();
-            plane_xy.Origin = Min;
-            plane_xy.NormalVec = new Vector3D(1, 0, 0);
-            plane_xy.NormalVec = plane_xy.NormalVec;
+            VMModelContainer.VMPlane plane_yz = new VMModelContainer.VMPlane();
+            plane_yz.Origin = Min;
+            plane_yz.NormalVec = new Vector3D(1, 0, 0);
 
-            planes.Add(plane_xy);
+            planes.Add(plane_yz);
             VMModelContainer.VMPlane plane_zx = new VMModelContainer.VMPlane();
             plane_zx.Origin = Min;
             plane_zx.NormalVec = new Vector3D(0, 1, 0);
-            plane_zx.NormalVec = plane_zx.NormalVec;
 
             planes.Add(plane_zx);
-            VMModelContainer.VMPlane plane_yz = new VMModelContainer.VMPlane();
-            plane_yz.Origin = Min;
-            plane_yz.NormalVec = new Vector3D(0, 0, 1);
-            plane_yz.NormalVec = plane_yz.NormalVec;
+            VMModelContainer.VMPlane plane_xy = new VMModelContainer.VMPlane();
+            plane_xy.Origin = Min;
+            plane_xy.NormalVec = new Vector3D(0, 0, 1);
 
-            planes.Add(plane_yz);
-            VMModelContainer.VMPlane _plane_xy = new VMModelContainer.VMPlane();
-            _plane_xy.Origin = Max;
-            _plane_xy.NormalVec = new Vector3D(-1, 0, 0);
-            _plane_xy.NormalVec = _plane_xy.NormalVec;
+            planes.Add(plane_xy);
+            VMModelContainer.VMPlane _plane_yz = new VMModelContainer.VMPlane();
+            _plane_yz.Origin = Max;
+            _plane_yz.NormalVec = new Vector3D(-1, 0, 0);
 
-            planes.Add(_plane_xy);
+            planes.Add(_plane_yz);
             VMModelContainer.VMPlane _plane_zx = new VMModelContainer.VMPlane();
             _plane_zx.Origin = Max;
             _plane_zx.NormalVec = new Vector3D(0, -1, 0);
-            _plane_zx.NormalVec = _plane_zx.NormalVec;
 
             planes.Add(_plane_zx);
-            VMModelContainer.VMPlane _plane_yz = new VMModelContainer.VMPlane();
-            _plane_yz.Origin = Max;
-            _plane_yz.NormalVec = new Vector3D(0, 0, -1);
-            _plane_yz.NormalVec = _plane_yz.NormalVec;
+            VMModelContainer.VMPlane _plane_xy = new VMModelContainer.VMPlane();
+            _plane_xy.Origin = Max;
+            _plane_xy.NormalVec = new Vector3D(0, 0, -1);
 
-            planes.Add(_plane_yz);
+            planes.Add(_plane_xy);
             return planes;
         }
 
@@ -387,30 +381,30 @@ namespace VMCommonUtils
             // on that plane's normal side. Planes must hold exactly six entries; otherwise
             // ApplyPlanes yields null and the loop below fails.
             Point3D[] AllBBoxPoint = AllBBoxPointFromMinMax(Min, Max);
-            Dictionary<int, List<int>> BBoxTableSwitch = new Dictionary<int, List<int>>();
+            Dictionary<int, List<int>> cornerFlags = new Dictionary<int, List<int>>();
 
             for (int i = 0; i < 8; i++)
             {
-                BBoxTableSwitch.Add(i, ApplyPlanes(Planes, AllBBoxPoint[i]));
+                cornerFlags.Add(i, ApplyPlanes(Planes, AllBBoxPoint[i]));
             }
             bool beOutside = true;
             bool beInside = true;
-            foreach (KeyValuePair<int, List<int>> pair in BBoxTableSwitch)
+            foreach (KeyValuePair<int, List<int>> pair in cornerFlags)
             {
 
 
-                // tempTrue stays set only if this corner passes all six planes. One such corner is
-                // enough to clear beOutside.
-                Boolean tempTrue = true;
-                foreach (int key in pair.Value)
+                // cornerInside stays set only if this corner passes all six planes. One such
+                // corner is enough to clear beOutside.
+                Boolean cornerInside = true;
+                foreach (int flag in pair.Value)
                 {
-                    if (key != 1)
+                    if (flag != 1)
                     {
                         beInside = false;
-                        tempTrue = false;
+                        cornerInside = false;
                     }
                 }
-                if (tempTrue)
+                if (cornerInside)
                     beOutside = false;
 
             }
@@ -433,39 +427,39 @@ namespace VMCommonUtils
         public static int AABBtoSixPlaneTest(List<VMModelContainer.VMPlane> Planes, Point3D Min, Point3D Max)
         {
             Point3D[] allboxpoint = AllBBoxPointFromMinMax(Min, Max);
-            Dictionary<int, List<int>> bboxTableSwitch = new Dictionary<int, List<int>>();
+            Dictionary<int, List<int>> planeFlags = new Dictionary<int, List<int>>();
 
             // Each plane is tested against all eight corners; only the first six planes are read,
             // so the list needs at least six.
             for (int i = 0; i < 6; i++)
             {
-                bboxTableSwitch.Add(i, ApplyPlane(Planes[i], allboxpoint));
+                planeFlags.Add(i, ApplyPlane(Planes[i], allboxpoint));
             }
-            bool Alltrue = true;
-            bool bFalse = false;
+            bool allInside = true;
+            bool outsideOnePlane = false;
 
-            foreach (KeyValuePair<int, List<int>> pair in bboxTableSwitch)
+            foreach (KeyValuePair<int, List<int>> pair in planeFlags)
             {
 
-                int i = 0;
-                foreach (int key in pair.Value)
+                int cornersInside = 0;
+                foreach (int flag in pair.Value)
                 {
-                    if (key != 1)
-                        Alltrue = false;
+                    if (flag != 1)
+                        allInside = false;
 
-                    // i counts the corners on this plane's normal side. If one plane has all eight
-                    // corners off its side, the box is fully outside that plane and the result is
-                    // 0.
-                    i += key;
+                    // cornersInside counts the corners on this plane's normal side. If one plane
+                    // has all eight corners off its side, the box is fully outside that plane and
+                    // the result is 0.
+                    cornersInside += flag;
                 }
-                if (i == 0)
-                    bFalse = true;
+                if (cornersInside == 0)
+                    outsideOnePlane = true;
             }
             // Being fully inside takes priority: the result is 1 only if every corner passes every
             // plane, 0 as described above, and 2 otherwise.
-            if (Alltrue)
+            if (allInside)
                 return 1;
-            if (bFalse)
+            if (outsideOnePlane)
                 return 0;
 
             return 2;
@@ -474,24 +468,24 @@ namespace VMCommonUtils
         /// 입력받은 하나의 값을 육면체에 적용시켜 육면체 내부 정점인지
         /// 외부 정점인지를 판단한다.
         /// </summary>
-        /// <param name="planes">점검에 필요한 6개의 평면 정보</param>
+        /// <param name="plane">점검에 필요한 평면 정보</param>
         /// <param name="value">평면에 적용시킬 값 8개의 정점</param>
         /// <returns>육면체 내부의 정점:1, 외부의 정점:0</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static List<int> ApplyPlane(object planes, object value)
+        private static List<int> ApplyPlane(VMModelContainer.VMPlane plane, Point3D[] value)
         {
             List<Int32> tempList;
             int i;
-            // value must be a Point3D[] of exactly eight corners and planes a single VMPlane. Any
-            // other length returns null, not an empty list.
-            if (((Array)value).Length != 8)
+            // value must hold exactly eight corners. Any other length returns null, not an empty
+            // list.
+            if (value.Length != 8)
             {
                 return null;
             }
             tempList = new List<Int32>() { 0, 0, 0, 0, 0, 0, 0, 0 };
-            for (i = 0; i < ((Array)value).Length; i++)
+            for (i = 0; i < value.Length; i++)
             {
-                if (isNormalSideOfPlane(((Point3D[])value)[i], (VMModelContainer.VMPlane)planes))
+                if (isNormalSideOfPlane(value[i], plane))
                 {
                     tempList[i] = 1;
                 }
@@ -700,7 +694,6 @@ namespace VMCommonUtils
                 List<VMModelContainer.BoundingBox> subbox = new List<VMModelContainer.BoundingBox>();
                 // Compute the min/max points for the position bounding box.
                 VMModelContainer.BoundingBox Parent = new VMModelContainer.BoundingBox(Min, Max);
-                Point3D Min1 = Min, Max1 = Max;
 
                 Point3D Middle = Parent.Center();
                 Point3D mMin = new Point3D(Min.X, Max.Y, Min.Z);
@@ -710,8 +703,8 @@ namespace VMCommonUtils
                 Point3D mMin2 = new Point3D(Min.X, Max.Y, Max.Z);
                 Point3D mMax2 = new Point3D(Max.X, Max.Y, Min.Z);
 
-                subbox.Add(new VMModelContainer.BoundingBox(Min1, Middle));
-                subbox.Add(new VMModelContainer.BoundingBox(Middle, Max1));
+                subbox.Add(new VMModelContainer.BoundingBox(Min, Middle));
+                subbox.Add(new VMModelContainer.BoundingBox(Middle, Max));
 
                 subbox.Add(new VMModelContainer.BoundingBox(new Point3D(mMin.X, Middle.Y, mMin.Z),
                                                new Point3D(Middle.X, mMin.Y, Middle.Z)));
@@ -755,12 +748,11 @@ namespace VMCommonUtils
                 return false;
             }
 
-            // faceTransform holds the inverse used to return clipped vertices to the face's own
-            // space. It is computed before the loop because transform itself is applied to the
-            // input.
-            Matrix3D faceTransform = transform;
-            if (faceTransform.HasInverse)
-                faceTransform.Invert();
+            // inverseTransform is used to return clipped vertices to the face's own space. It is
+            // computed before the loop because transform itself is applied to the input.
+            Matrix3D inverseTransform = transform;
+            if (inverseTransform.HasInverse)
+                inverseTransform.Invert();
 
             List<Point3D> vertices = face.vertices;
             List<Point3D> normals = face.normals;
@@ -920,7 +912,7 @@ namespace VMCommonUtils
             // they are.
             for (int i = 0; i < retFace.vertices.Count; i++)
             {
-                retFace.vertices[i] = faceTransform.Transform(retFace.vertices[i]);
+                retFace.vertices[i] = inverseTransform.Transform(retFace.vertices[i]);
             }
 
             return true;
@@ -1174,22 +1166,20 @@ namespace VMCommonUtils
             // gives modulo 1, which is B, then (28 - 2) / 26 = 1, which is A, so the result is
             // "AB". A number of 0 or less returns an empty string.
             string result = "";
-            decimal dividend = (decimal)number;
+            decimal dividend = number;
             decimal modulo;
-            char[] charactors;
 
             while (dividend > 0)
             {
                 modulo = (dividend - 1) % 26;
                 char C = (char)(modulo + 65);
 
-                charactors = baseChars;
-                for (int i = 0; i < charactors.Length; i++)
+                for (int i = 0; i < baseChars.Length; i++)
                 {
                     // If any produced letter is one of baseChars, possibility is set to true and
                     // an empty string is returned. It is never reset to false here, so the caller
                     // must initialise it.
-                    if (C == charactors[i])
+                    if (C == baseChars[i])
                     {
                         possibility = true;
                         return string.Empty;
