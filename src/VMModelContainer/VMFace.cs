@@ -125,7 +125,7 @@ namespace VMModelContainer
             // matches new index n; removing entries from it would break that order.
             foreach (KeyValuePair<VMCommonUtils.float3, int> entry in uniqueVertices)
             {
-                face.vertices.Add(new Point3D((double)entry.Key.x, (double)entry.Key.y, (double)entry.Key.z));
+                face.vertices.Add(new Point3D(entry.Key.x, entry.Key.y, entry.Key.z));
             }
 
             face.indices = new List<int>();
@@ -199,7 +199,7 @@ namespace VMModelContainer
                 face.normals = new List<Point3D>();
                 foreach (KeyValuePair<VMCommonUtils.float3, int> entry in uniqueNormals)
                 {
-                    face.normals.Add(new Point3D((double)entry.Key.x, (double)entry.Key.y, (double)entry.Key.z));
+                    face.normals.Add(new Point3D(entry.Key.x, entry.Key.y, entry.Key.z));
                 }
 
                 face.normalIndices = new List<int>();

@@ -222,8 +222,7 @@ namespace VMModelContainer {
 			double c = Max.Z - Min.Z;
 			// The length passes through float before rounding to 5 decimals, so precision is
 			// limited to single precision. For example, extents of 3, 4 and 12 give 13.
-			double d = Math.Round((Double)(float)Math.Sqrt(a * a + b * b + c * c), 5);
-			return d;
+			return Math.Round((float)Math.Sqrt(a * a + b * b + c * c), 5);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -148,31 +148,30 @@ namespace VMModelContainer
             {
                 for (int i = 0; i < p.faceList.Count; i++)
                 {
-                    VMFace faceList = p.faceList[i];
+                    VMFace face = p.faceList[i];
                     // A face whose material already has an open batch is flattened to world space
                     // and appended to that batch's single merged face, so all faces of one
                     // material share one vertex list.
-                    if (batchedPartsDict.ContainsKey(faceList.faceMaterial))
+                    if (batchedPartsDict.ContainsKey(face.faceMaterial))
                     {
-                        for (int j = 0; j < faceList.vertices.Count; j++)
+                        for (int j = 0; j < face.vertices.Count; j++)
                         {
-                            Point3D vertice=faceList.vertices[j];
                             // Vertices are baked with their transform and the transform reset to
                             // identity, because merged faces share one Transformation and the
                             // source face's own matrix would otherwise be lost. This changes the
                             // caller's face in place.
-                            faceList.vertices[j] = faceList.Transformation.Transform(vertice);
+                            face.vertices[j] = face.Transformation.Transform(face.vertices[j]);
                         }
-                        faceList.Transformation = Matrix3D.Identity;
-                        batchedPartsDict[faceList.faceMaterial].AddFace(faceList, true);
-                        batchedPartsDict[faceList.faceMaterial].surfaceFaceCounter++;
+                        face.Transformation = Matrix3D.Identity;
+                        batchedPartsDict[face.faceMaterial].AddFace(face, true);
+                        batchedPartsDict[face.faceMaterial].surfaceFaceCounter++;
                         // A batch is closed once its merged face reaches 50000 vertices; the next
                         // face of that material then opens a new batch. One face can overshoot the
                         // cap: 49990 existing plus 100 new gives 50090.
-                        if (batchedPartsDict[faceList.faceMaterial].faceList[0].vertices.Count >= maxPointsForBatching)
+                        if (batchedPartsDict[face.faceMaterial].faceList[0].vertices.Count >= maxPointsForBatching)
                         {
-                            batchedParts.Add(batchedPartsDict[faceList.faceMaterial]);
-                            batchedPartsDict.Remove(faceList.faceMaterial);
+                            batchedParts.Add(batchedPartsDict[face.faceMaterial]);
+                            batchedPartsDict.Remove(face.faceMaterial);
                         }
                     }
                     else
@@ -180,16 +179,15 @@ namespace VMModelContainer
                         var batchedPart = new VMPart(p.partName);
                         batchedPart.IsPartOptimized = true;
                         batchedPart.IsSameMaterial = true;
-                        for (int j = 0; j < faceList.vertices.Count; j++)
+                        for (int j = 0; j < face.vertices.Count; j++)
                         {
-                            Point3D vertice = faceList.vertices[j];
-                            faceList.vertices[j] = faceList.Transformation.Transform(vertice);
+                            face.vertices[j] = face.Transformation.Transform(face.vertices[j]);
                         }
-                        faceList.Transformation = Matrix3D.Identity;
+                        face.Transformation = Matrix3D.Identity;
                         // The first face of a material uses the batching path so later faces of
                         // the same material merge into it by material equality.
-                        batchedPart.AddFace(faceList, true);
-                        batchedPartsDict.Add(faceList.faceMaterial, batchedPart);
+                        batchedPart.AddFace(face, true);
+                        batchedPartsDict.Add(face.faceMaterial, batchedPart);
                     }
                 }
             }
@@ -235,29 +233,29 @@ namespace VMModelContainer
                 for (int i = 0; i < part.faceList.Count; i++)
                 {
                     VMFace oldFace = part.faceList[i];
-                    VMFace newOldFace = VMFace.ShareFaceVerticeMap(oldFace);
+                    VMFace sharedFace = VMFace.ShareFaceVerticeMap(oldFace);
                     part.faceMaterialList.Add(oldFace.faceMaterial);
-                    for (int j = 0; j < newOldFace.indices.Count; j += 3)
+                    for (int j = 0; j < sharedFace.indices.Count; j += 3)
                     {
                         part.materialIndicesForPDF.Add(materialIndex);
                     }
                     materialIndex++;
-                    part.faceList[i] = newOldFace;
+                    part.faceList[i] = sharedFace;
                 }
             }
             int pointsOffset = 0;
             int normalsOffset = 0;
             foreach (var oldFace in part.faceList)
             {
-                foreach (var vertix in oldFace.vertices)
+                foreach (var vertex in oldFace.vertices)
                 {
                     Matrix3D m = oldFace.Transformation;
-                    Point3D p = m.Transform(vertix);
+                    Point3D p = m.Transform(vertex);
                     // Coordinates are rounded to float precision, so equal points from different
                     // faces compare equal and match single-precision output.
-                    p.X = (double)((float)p.X);
-                    p.Y = (double)((float)p.Y);
-                    p.Z = (double)((float)p.Z);
+                    p.X = (float)p.X;
+                    p.Y = (float)p.Y;
+                    p.Z = (float)p.Z;
                     newFace.vertices.Add(p);
                 }
                 for (int i = 0; i < oldFace.indices.Count; i++)
@@ -282,25 +280,24 @@ namespace VMModelContainer
                             // perpendicular to surfaces under non-uniform scale. Translation terms
                             // stay identity, and length is not renormalised here.
                             var matrix = Matrix3D.Identity;
-                            var m1 = oldFace.Transformation; 
-                            matrix.M11 = m1.M22 * m1.M33 - m1.M23 * m1.M32;
-                            matrix.M12 = m1.M23 * m1.M31 - m1.M21 * m1.M33;
-                            matrix.M13 = m1.M21 * m1.M32 - m1.M22 * m1.M31;
+                            matrix.M11 = m.M22 * m.M33 - m.M23 * m.M32;
+                            matrix.M12 = m.M23 * m.M31 - m.M21 * m.M33;
+                            matrix.M13 = m.M21 * m.M32 - m.M22 * m.M31;
 
-                            matrix.M21 = m1.M13 * m1.M32 - m1.M12 * m1.M33;
-                            matrix.M22 = m1.M11 * m1.M33 - m1.M13 * m1.M31;
-                            matrix.M23 = m1.M12 * m1.M31 - m1.M11 * m1.M32;
+                            matrix.M21 = m.M13 * m.M32 - m.M12 * m.M33;
+                            matrix.M22 = m.M11 * m.M33 - m.M13 * m.M31;
+                            matrix.M23 = m.M12 * m.M31 - m.M11 * m.M32;
 
-                            matrix.M31 = m1.M12 * m1.M23 - m1.M13 * m1.M22;
-                            matrix.M32 = m1.M13 * m1.M21 - m1.M11 * m1.M23;
-                            matrix.M33 = m1.M11 * m1.M22 - m1.M12 * m1.M21; 
+                            matrix.M31 = m.M12 * m.M23 - m.M13 * m.M22;
+                            matrix.M32 = m.M13 * m.M21 - m.M11 * m.M23;
+                            matrix.M33 = m.M11 * m.M22 - m.M12 * m.M21; 
 
                             foreach (var normal in oldFace.normals)
                             {
                                 Point3D p = matrix.Transform(normal);
-                                p.X = (double)((float)p.X);
-                                p.Y = (double)((float)p.Y);
-                                p.Z = (double)((float)p.Z);
+                                p.X = (float)p.X;
+                                p.Y = (float)p.Y;
+                                p.Z = (float)p.Z;
                                 newFace.normals.Add(p); 
                             }
 
@@ -334,13 +331,13 @@ namespace VMModelContainer
             int pointsOffset = 0;
             foreach (var oldFace in part.faceList)
             {
-                foreach (var vertix in oldFace.vertices)
+                foreach (var vertex in oldFace.vertices)
                 {
                     Matrix3D m = oldFace.Transformation;
-                    Point3D p = m.Transform(vertix);
-                    p.X = (double)((float)p.X);
-                    p.Y = (double)((float)p.Y);
-                    p.Z = (double)((float)p.Z);
+                    Point3D p = m.Transform(vertex);
+                    p.X = (float)p.X;
+                    p.Y = (float)p.Y;
+                    p.Z = (float)p.Z;
                     newFace.vertices.Add(p);
                 }
                 for (int i = 0; i < oldFace.indices.Count; i++)
